@@ -196,8 +196,7 @@ namespace MyLibrary.XmlHelper
             }
             catch(Exception)
             {
-                // Errors other than XPath syntax errors give null; callers in this class do not
-                // check for null.
+                // Errors other than XPath syntax errors give null, and callers return null then.
                 return null;
             }
 
@@ -214,9 +213,12 @@ namespace MyLibrary.XmlHelper
         public StringDictionary SelectNodesMappingWithString(string current,
             string[] nodeNames, string nodeText)
         {
+            XPathNodeIterator itor = SelectNodesNavigatorWithString(current,
+                nodeNames, nodeText);
+            if (null == itor)
+                return null;
             StringDictionary childrenMappings = new StringDictionary();
-            addIteratorNodeMapping(SelectNodesNavigatorWithString(current,
-                nodeNames, nodeText), childrenMappings);
+            addIteratorNodeMapping(itor, childrenMappings);
             return childrenMappings;
         }
 
@@ -272,9 +274,8 @@ namespace MyLibrary.XmlHelper
         {
             XPathNodeIterator itor = SelectNodesNavigatorWithString(current,
                 nodeNames, nodeText);
-            // The result of MoveNext is ignored; when nothing matched, Current is not a selected
-            // node.
-            itor.MoveNext();
+            if (null == itor || false == itor.MoveNext())
+                return null;
             XPathNavigator tmp = itor.Current;
             if (false == tmp.HasAttributes)
                 return null;
@@ -310,9 +311,9 @@ namespace MyLibrary.XmlHelper
         /// <param name="xpath">xpath string to specify path</param>
         public StringDictionary GetAttributeMappingWithXPath(string xpath)
         {
-            // Null xpath yields a null iterator, so the next line throws.
             XPathNodeIterator itor = SelectNodesIteratorWithXpath(xpath);
-            itor.MoveNext();
+            if (null == itor || false == itor.MoveNext())
+                return null;
             XPathNavigator tmp = itor.Current;
             if (false == tmp.HasAttributes)
                 return null;

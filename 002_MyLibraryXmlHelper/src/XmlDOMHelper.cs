@@ -825,9 +825,7 @@ namespace MyLibrary.XmlHelper
         {
             XmlNode father=selectSingleNode(doc.DocumentElement,fatherPath);
             if(null==father) return false;
-            // The string array is cast to object, so this goes to the remove-then-add overload and
-            // adds the array itself as a new node.
-            return UpdateAttribute(father,nodePath,(object)propertyExpression);
+            return UpdateAttribute(selectSingleNode(father,nodePath),propertyExpression);
         }
 
         public bool UpdateAttribute(string nodePath,string[] propertyExpression)

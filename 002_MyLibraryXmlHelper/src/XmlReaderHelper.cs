@@ -164,6 +164,8 @@ namespace MyLibrary.XmlHelper
             // Counter shared by all duplicates, e.g. children a, a, b, b become keys a, a1, b, b2.
             int similarity = 1;
             string currentName = null;
+            // Set when ReadString stopped on a child's start tag, which the loop must not read past.
+            bool onChildElement = false;
    
             try
             {
@@ -171,8 +173,9 @@ namespace MyLibrary.XmlHelper
                 reader.XmlResolver = null;
                 reader.WhitespaceHandling = WhitespaceHandling.Significant;
                 elementMapping = new StringDictionary();
-                while (reader.Read())
+                while (onChildElement || reader.Read())
                 {
+                    onChildElement = false;
                     // Elements before the target node are skipped until it is met.
                     if (XmlNodeType.Element == reader.NodeType &&
                         false == originalNodeMet &&
@@ -193,8 +196,11 @@ namespace MyLibrary.XmlHelper
                             similarity++;
                         }
                         // ReadString gives only the text up to the first child markup, and it
-                        // moves the reader forward.
+                        // moves the reader forward, onto that child when there is one. An empty
+                        // element stays where it is, at the same depth.
+                        int depth = reader.Depth;
                         elementMapping.Add(currentName, reader.ReadString());
+                        onChildElement = XmlNodeType.Element == reader.NodeType && reader.Depth > depth;
                     }
 
                     // Stops at the first closing tag with the target name, so a nested element
