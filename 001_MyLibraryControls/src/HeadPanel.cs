@@ -29,7 +29,7 @@ namespace MyLibrary.Controls
 		public string Title
 		{
 			get { return title; }
-			set { title = value; }
+			set { title = value; Invalidate(); }
 		}
 		#endregion
 		#region 构造器
@@ -79,7 +79,8 @@ namespace MyLibrary.Controls
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			Graphics g = e.Graphics;
-			g.FillRectangle(new SolidBrush(this.BackColor), 0, 0, this.Width, this.Height);
+			using(SolidBrush brush = new SolidBrush(this.BackColor))
+				g.FillRectangle(brush, 0, 0, this.Width, this.Height);
 			g.DrawImage(closeImg, getBmpLocX(), getBmpLocY(), BMP_WIDTH, BMP_HEIGHT);
 				
 			if(null != title && 0 != title.Length)

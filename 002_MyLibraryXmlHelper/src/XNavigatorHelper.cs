@@ -119,9 +119,9 @@ namespace MyLibrary.XmlHelper
             while (navClone.MoveToNext())
             {
                 currentName = navClone.Name;
-                if (childrenMappings.ContainsKey(currentName))
+                while (childrenMappings.ContainsKey(currentName))
                 {
-                    currentName += similarity.ToString();
+                    currentName = navClone.Name + similarity.ToString();
                     similarity++;
                 }
                 childrenMappings.Add(currentName, navClone.Value);
@@ -356,9 +356,9 @@ namespace MyLibrary.XmlHelper
             {
                 tmp = itor.Current;
                 currentName = tmp.Name;
-                if (mapping.ContainsKey(currentName))
+                while (mapping.ContainsKey(currentName))
                 {
-                    currentName += similarity.ToString();
+                    currentName = tmp.Name + similarity.ToString();
                     similarity++;
                 }
                 mapping.Add(currentName, tmp.Value);

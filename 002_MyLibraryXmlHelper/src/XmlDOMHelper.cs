@@ -558,7 +558,9 @@ namespace MyLibrary.XmlHelper
             for(int i=0;i<objProps.Length;i++)
             {
                 objProp=objProps[i];
-                PropertyInfoValue=objProp.GetValue(obj,null).ToString();
+                // An indexer has no single value, so it is passed over; a null value gives "".
+                if(objProp.GetIndexParameters().Length!=0) continue;
+                PropertyInfoValue=Convert.ToString(objProp.GetValue(obj,null));
                 // Properties marked with XmlElementAttribute become child elements, and all other
                 // properties become attributes of the element named after the type.
                 if(objProp.IsDefined(typeof(XmlElementAttribute),false))
@@ -660,6 +662,7 @@ namespace MyLibrary.XmlHelper
         /// 若childPath中第一个字符不是'/',childPath的绝对路径为fatherPath+"/"+childPath
         public bool Remove(string fatherPath,string childPath,RemoveBehavior behavior)
         {
+            if(null==doc) return false;
             // An empty fatherPath falls back to the absolute path of the root element, so for a
             // root named "config" the search starts at "/config".
             if((fatherPath==null)||(fatherPath.Length==0)) fatherPath="/"+doc.DocumentElement.Name;
@@ -678,9 +681,8 @@ namespace MyLibrary.XmlHelper
         {
             if((childName==null)||(childName.Length==0)) return false;
             StringBuilder factor=new StringBuilder();
-            // The path starts with "//" plus the father's name, so it matches children of any
-            // element in the document with that name, not only children of the given node.
-            factor.Append("//");
+            // The path starts at father itself, so only its own children match.
+            factor.Append("self::");
             factor.Append(father.Name);
             factor.Append("/");
             factor.Append(childName);

@@ -190,9 +190,9 @@ namespace MyLibrary.XmlHelper
                             continue;
                         }
                         currentName = reader.Name;
-                        if (elementMapping.ContainsKey(currentName))
+                        while (elementMapping.ContainsKey(currentName))
                         {
-                            currentName += similarity.ToString();
+                            currentName = reader.Name + similarity.ToString();
                             similarity++;
                         }
                         // ReadString gives only the text up to the first child markup, and it

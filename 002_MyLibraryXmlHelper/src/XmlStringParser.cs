@@ -18,11 +18,11 @@ namespace MyLibrary.XmlHelper {
             StringDictionary tmpCollection = new StringDictionary();
             foreach (XmlNode node in nodes) {
                 currentName = node.Name;
-                if (tmpCollection.ContainsKey(currentName)) {
-                    currentName += similarity.ToString();
+                // A suffixed name can itself be taken, so the counter moves on until it is free.
+                while (tmpCollection.ContainsKey(currentName)) {
+                    currentName = node.Name + similarity.ToString();
                     similarity++;
                 }
-                // A suffixed name can still hit an existing key, and then Add throws.
                 tmpCollection.Add(currentName, node.InnerXml);
             }
 

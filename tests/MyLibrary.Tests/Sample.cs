@@ -20,6 +20,9 @@ namespace MyLibrary.Tests
             "  <item id=\"b\">two</item>\n" +
             "</config>\n";
 
+        // A numbered name before the names it could be taken for.
+        public const string Numbered = "<r><x1>0</x1><x>1</x><x>2</x></r>";
+
         public static string Write(string xml = Xml)
         {
             string path = Path.GetTempFileName();

@@ -31,6 +31,9 @@ namespace MyLibrary.Tests
             Assert.Equal("item=one", Sample.Format(navigator.SelectNodesMappingWithXpath("item[@id='a']")));
             Assert.Equal("id=b", Sample.Format(navigator.GetAttributeMappingWithString(null, "item", "two")));
             Assert.Equal("id=b", Sample.Format(navigator.GetAttributeMappingWithXPath("item[2]")));
+            navigator = new XNavigatorHelper(Sample.Write(Sample.Numbered));
+            Assert.Equal("x=1,x1=0,x2=2", Sample.Format(navigator.GetChildMapping()));
+            Assert.Equal("x=1,x1=0,x2=2", Sample.Format(navigator.SelectNodesMappingWithXpath("*")));
             navigator.Clear();
             Assert.Null(navigator.SelectNodesMappingWithString(null, "item", null));
         }

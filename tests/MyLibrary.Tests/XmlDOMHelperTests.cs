@@ -34,6 +34,8 @@ namespace MyLibrary.Tests
         public string Name { get { return "cache"; } }
         [XmlElement]
         public int Size { get { return 3; } }
+        public string Note { get { return null; } }
+        public string this[int index] { get { return "x"; } }
     }
 
     public class XmlDOMHelperTests
@@ -124,6 +126,8 @@ namespace MyLibrary.Tests
 
             helper.CreateDocumentFromText("<r><x>1</x><x>2</x><y>3</y><y>4</y></r>");
             Assert.Equal("x=1,x1=2,y=3,y2=4", Sample.Format(helper.GetChildMapping()));
+            helper.CreateDocumentFromText(Sample.Numbered);
+            Assert.Equal("x=1,x1=0,x2=2", Sample.Format(helper.GetChildMapping()));
         }
 
         [Fact]
@@ -137,7 +141,7 @@ namespace MyLibrary.Tests
             helper.AddNode("/config/db", new Setting());
             Assert.Equal("timeout", helper.SelectNodesWithXpath("/config/db/Setting/Name")[0].InnerText);
             XmlNode plain = helper.AddNode(helper.GetRoot(), new Plain());
-            Assert.Equal("<Plain Name=\"cache\"><Size>3</Size></Plain>", plain.OuterXml);
+            Assert.Equal("<Plain Name=\"cache\" Note=\"\"><Size>3</Size></Plain>", plain.OuterXml);
 
             helper.CreateNewDocument();
             helper.AddNode(new Plain());
@@ -179,6 +183,9 @@ namespace MyLibrary.Tests
             Assert.False(helper.Remove("item", null, new[] { "id='z'" }, RemoveBehavior.All));
             Assert.True(helper.Remove("item", "two", new[] { "id='b'" }, RemoveBehavior.Single));
             Assert.Equal("item=one", Sample.Format(helper.GetNodeMappingWithString(null, "item", null)));
+            helper.CreateDocumentFromText("<r><a><x/></a><b><a><x/></a></b></r>");
+            Assert.True(helper.Remove(helper.SelectNodesWithXpath("/r/b/a")[0], "x", null, null, RemoveBehavior.Single));
+            Assert.Equal("<r><a><x /></a><b><a></a></b></r>", helper.GetRoot().OuterXml);
             helper = Sample.Helper();
             Assert.True(helper.Remove("item", RemoveBehavior.All));
             Assert.Equal("db", Sample.Names(helper.GetRoot()));

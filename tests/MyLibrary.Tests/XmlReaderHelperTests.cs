@@ -23,6 +23,7 @@ namespace MyLibrary.Tests
                 Sample.Format(XmlReaderHelper.GetElements(Sample.Write(), "config")));
             Assert.Equal("a=,b=,c=1",
                 Sample.Format(XmlReaderHelper.GetElements(Sample.Write("<r><a><b/><c>1</c></a></r>"), "r")));
+            Assert.Equal("x=1,x1=0,x2=2", Sample.Format(XmlReaderHelper.GetElements(Sample.Write(Sample.Numbered), "r")));
             Assert.Equal("", Sample.Format(XmlReaderHelper.GetElements(Sample.Write(), "none")));
         }
     }
