@@ -15,7 +15,7 @@ namespace MyLibrary.Controls
 		/// Keys for the Events list. Each event has one shared object, so handlers are matched by
 		/// that reference across all instances.
 		/// </summary>
-		private      static readonly object FOLDING_PANEL_CLOSED;
+		private      static readonly object EventClosed;
 		private      static readonly object EventCreated;
 		private		 HeadPanel headPanel;
         private      Form baseForm;
@@ -29,8 +29,8 @@ namespace MyLibrary.Controls
 		[Browsable(true)]
 		public event EventHandler Closed
 		{
-			add { Events.AddHandler(FOLDING_PANEL_CLOSED, value); }
-			remove { Events.RemoveHandler(FOLDING_PANEL_CLOSED, value); }
+			add { Events.AddHandler(EventClosed, value); }
+			remove { Events.RemoveHandler(EventClosed, value); }
 		}
 		[Description("当创建面板时发生。")]
 		[Browsable(true)]
@@ -43,7 +43,7 @@ namespace MyLibrary.Controls
 		#region 静态构造器
 		static FoldingPanel()
 		{
-			FOLDING_PANEL_CLOSED  = new object();
+			EventClosed           = new object();
 			EventCreated          = new object();
 		}
 		#endregion
@@ -176,7 +176,7 @@ namespace MyLibrary.Controls
 		}
 		protected virtual void OnClosed(EventArgs e)
 		{
-			EventHandler handler = (EventHandler)Events[FOLDING_PANEL_CLOSED];
+			EventHandler handler = (EventHandler)Events[EventClosed];
 			if(null != handler)
 			{
 				handler(this, e);

@@ -279,8 +279,8 @@ namespace MyLibrary.XmlHelper
             XPathNavigator tmp = itor.Current;
             if (false == tmp.HasAttributes)
                 return null;
-            StringDictionary attributeNavigator = new StringDictionary();
-            return addIteratorAttributeMapping(tmp, attributeNavigator);
+            StringDictionary attributeMapping = new StringDictionary();
+            return addIteratorAttributeMapping(tmp, attributeMapping);
         }
         /// <summary>
         /// Get attribute maping
@@ -317,8 +317,8 @@ namespace MyLibrary.XmlHelper
             XPathNavigator tmp = itor.Current;
             if (false == tmp.HasAttributes)
                 return null;
-            StringDictionary attributeNavigator = new StringDictionary();
-            return addIteratorAttributeMapping(tmp, attributeNavigator);
+            StringDictionary attributeMapping = new StringDictionary();
+            return addIteratorAttributeMapping(tmp, attributeMapping);
         }
 
         internal XPathNodeIterator SelectNodesIteratorWithXpath(string xpath)

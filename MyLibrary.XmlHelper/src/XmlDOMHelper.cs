@@ -554,25 +554,25 @@ namespace MyLibrary.XmlHelper
             PropertyInfo objProp=null;
 
             XmlNode father=doc.CreateNode(XmlNodeType.Element,objType.Name,"");
-            string PropertyInfoValue=null;
+            string propertyValue=null;
             for(int i=0;i<objProps.Length;i++)
             {
                 objProp=objProps[i];
                 // An indexer has no single value, so it is passed over; a null value gives "".
                 if(objProp.GetIndexParameters().Length!=0) continue;
-                PropertyInfoValue=Convert.ToString(objProp.GetValue(obj,null));
+                propertyValue=Convert.ToString(objProp.GetValue(obj,null));
                 // Properties marked with XmlElementAttribute become child elements, and all other
                 // properties become attributes of the element named after the type.
                 if(objProp.IsDefined(typeof(XmlElementAttribute),false))
                 {
                     XmlNode child=doc.CreateNode(XmlNodeType.Element,objProp.Name,"");
-                    child.InnerText=PropertyInfoValue;
+                    child.InnerText=propertyValue;
                     father.AppendChild(child);
                 }
                 else
                 {
                     XmlAttribute attri=doc.CreateAttribute(objProp.Name);
-                    attri.Value=PropertyInfoValue;
+                    attri.Value=propertyValue;
                     father.Attributes.Append(attri);
                 }
             }
@@ -648,10 +648,10 @@ namespace MyLibrary.XmlHelper
             if(null==father) return false;
             if((childPath==null)||(childPath.Length==0)) return false;
 
-            XmlNodeList child=selectNodeList(father,childPath);
-            if(null==child) return false;
+            XmlNodeList childList=selectNodeList(father,childPath);
+            if(null==childList) return false;
 
-            return removeList(father,child,behavior);
+            return removeList(father,childList,behavior);
         }
 
         /// 相当于 Remove(doc.DocumentElement,childPath,behavior);
@@ -942,13 +942,13 @@ namespace MyLibrary.XmlHelper
             if(null==father) return null;
             if((nodePath==null)||(nodePath.Length==0)) return null;
 
-            XmlNodeList child=null;
+            XmlNodeList childList=null;
             // Errors give null, and callers treat that the same as no match.
-            try { child=father.SelectNodes(nodePath); }
+            try { childList=father.SelectNodes(nodePath); }
             catch(XmlException) { return null; }
             catch(Exception) { return null; }
 
-            return child;
+            return childList;
         }
     }
 }
