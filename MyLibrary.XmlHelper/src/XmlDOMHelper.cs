@@ -327,7 +327,6 @@ namespace MyLibrary.XmlHelper
             if(null==node) return null;
             if(null==doc) return null;
             if((nodeNames==null)||(nodeNames.Length==0)) return null;
-            string fatherName=node.Name;
             string appendPath=null;
 
             appendPath=concatString(nodeNames);
@@ -697,19 +696,17 @@ namespace MyLibrary.XmlHelper
 
             if((null!=childPropertyExpression)&&(childPropertyExpression.Length!=0))
             {
-                string pe=null;
                 // Each expression becomes its own predicate. "id='3'" turns into "[@id='3']",
                 // while an expression that already contains '@' is copied as written, so several
                 // expressions must all match.
                 foreach(string propertyExpression in childPropertyExpression)
                 {
-                    pe=propertyExpression;
                     factor.Append("[");
-                    if(pe.IndexOf('@')==-1)
+                    if(propertyExpression.IndexOf('@')==-1)
                     {
                         factor.Append("@");
                     }
-                    factor.Append(pe);
+                    factor.Append(propertyExpression);
                     factor.Append("]");
                 }
             }
@@ -789,7 +786,7 @@ namespace MyLibrary.XmlHelper
             if((node==null)||(node.Attributes.Count==0)) return false;
             if((propertyExpression==null)||(propertyExpression.Length==0)) return false;
 
-            int length=0,j;
+            int j;
             int len=propertyExpression.Length;
             string[] first=new string[len];
             string[] appendix=new string[len];
